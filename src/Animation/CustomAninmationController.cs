@@ -83,6 +83,8 @@ namespace RenviRia.IXVALIN.Animation
 
         public void BuildPlaceableObject(Transform prefab, MoveType moveType, RotationType rotationType, ScaleType scaleType)
         {
+            MovePrefab(prefab, moveType);
+            RotatePrefab(prefab, rotationType);
             ScalePrefab(prefab, scaleType);
         }
 

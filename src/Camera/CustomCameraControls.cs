@@ -50,7 +50,7 @@ namespace RenviRia.IXVALIN.Camera
 
         public void SetOrbitalTransposer(CameraType cameraType, bool moveCamera)
         {
-            if(cameraType == CameraType.Orbital && orbitalCamera != null)
+            if(cameraType == CameraType.ORBIT_CAMERA && orbitalCamera != null)
             {
                 CinemachineOrbitalTransposer cot = orbitalCamera.GetCinemachineComponent<CinemachineOrbitalTransposer>();
                 if(cot == null) { return; }
@@ -64,7 +64,7 @@ namespace RenviRia.IXVALIN.Camera
 
         public void UpdateFollowPosition(CameraType cameraType, Vector3 newPosition)
         {
-            if(cameraType == CameraType.Orbital && orbitalCamera != null)
+            if(cameraType == CameraType.ORBIT_CAMERA && orbitalCamera != null)
             {
                 // This moves the follow target rather than the camera itself. The true flag
                 // replaces any move already queued for that target.

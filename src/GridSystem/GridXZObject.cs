@@ -157,7 +157,7 @@ namespace RenviRia.IXVALIN.GridSystem
                         && mapPlaceable.canBePlacedOnEdge) return false;
 
                     gridHolder.DestroyData(PlaceableBuildSlot.EDGE, placeableDir);
-                    break;
+                    return true;
 
                 case PlaceableBuildSlot.MIDDLE:
                     if (ReturnCurrentObject(mapPlaceable, placeableDir, placeableBuildLayer, PlaceableBuildSlot.MIDDLE) == null

@@ -5,6 +5,13 @@ using System.Linq;
 
 namespace RenviRia.IXVALIN.Helpers
 {
+    public enum MoveType
+    {
+        DoNotMove,
+        LocalPosition,
+        WorldPosition
+    }
+
     /// <summary>
     /// Scene-wide queue that eases transforms toward a target each frame; one instance is expected,
     /// since Awake overwrites INSTANCE.

@@ -4,6 +4,14 @@ using UnityEngine;
 
 namespace RenviRia.IXVALIN.Helpers
 {
+    public enum RotationType
+    {
+        DoNotRotate,
+        LocalPosition,
+        WorldPosition,
+        Cancel
+    }
+
     /// <summary>
     /// Rotation counterpart of TransformMover; cancelDistance here is an angle in degrees.
     /// </summary>

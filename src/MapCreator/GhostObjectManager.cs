@@ -1,5 +1,6 @@
 using UnityEngine;
 using RenviRia.IXVALIN.Enums;
+using RenviRia.IXVALIN.GridSystem;
 using RenviRia.IXVALIN.Helpers;
 using RenviRia.IXVALIN.PlaceableObject;
 using RenviRia.IXVALIN.Raycast;

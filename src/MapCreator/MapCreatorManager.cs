@@ -51,6 +51,8 @@ namespace RenviRia.IXVALIN.MapCreator
         [Header("Map Creation State")]
         [SerializeField] private MapCreationState mapCreationState;
 
+        private Vector3 _cameraFollowPosition;
+
 
         private void Awake()
         {
@@ -94,7 +96,8 @@ namespace RenviRia.IXVALIN.MapCreator
 
             // The orbit camera is centred on the origin corner of the middle cell, e.g. cell (5,5)
             // on a 10 by 10 grid.
-            CustomCameraControls.INSTANCE.UpdateFollowPosition(Enums.CameraType.ORBIT_CAMERA, gridX.ReturnMiddleSquarePosition());
+            _cameraFollowPosition = gridX.ReturnMiddleSquarePosition();
+            CustomCameraControls.INSTANCE.UpdateFollowPosition(Enums.CameraType.ORBIT_CAMERA, _cameraFollowPosition);
 
 
         }
@@ -286,13 +289,24 @@ namespace RenviRia.IXVALIN.MapCreator
             SetBuildLayer(newPlaceableBuildLayer);
         }
 
-        private void CameraUpKey(CallbackContext callbackContext, bool pressed) { }
+        private void CameraUpKey(CallbackContext callbackContext, bool pressed) { MoveCamera(pressed, Vector3.forward); }
 
-        private void CameraRightKey(CallbackContext callbackContext, bool pressed) { }
+        private void CameraRightKey(CallbackContext callbackContext, bool pressed) { MoveCamera(pressed, Vector3.right); }
 
-        private void CameraDownKey(CallbackContext callbackContext, bool pressed) { }
+        private void CameraDownKey(CallbackContext callbackContext, bool pressed) { MoveCamera(pressed, Vector3.back); }
 
-        private void CameraLeftKey(CallbackContext callbackContext, bool pressed) { }
+        private void CameraLeftKey(CallbackContext callbackContext, bool pressed) { MoveCamera(pressed, Vector3.left); }
+
+        /// <summary>
+        /// Each press moves the orbit camera's follow target one cell in that direction.
+        /// </summary>
+        private void MoveCamera(bool pressed, Vector3 direction)
+        {
+            if (pressed == false) return;
+
+            _cameraFollowPosition += direction * _gridCreationManager.ReturnGrid().CellSize();
+            CustomCameraControls.INSTANCE.UpdateFollowPosition(Enums.CameraType.ORBIT_CAMERA, _cameraFollowPosition);
+        }
 
         #endregion
     }

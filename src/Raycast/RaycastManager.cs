@@ -8,7 +8,7 @@ namespace RenviRia.IXVALIN.Raycast
     {
         [Header("Camera Raycast")]
         [SerializeField]
-        private Camera raycastCamera;
+        private UnityEngine.Camera raycastCamera;
         [SerializeField]
         private float distanceRaycast = 999f;
 
@@ -20,7 +20,7 @@ namespace RenviRia.IXVALIN.Raycast
         {
             if (raycastCamera == null)
             {
-                raycastCamera = Camera.main;
+                raycastCamera = UnityEngine.Camera.main;
             }
         }
 

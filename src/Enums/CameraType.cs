@@ -1,0 +1,7 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum CameraType
+    {
+        ORBIT_CAMERA
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum CurrentPlaceableBuildState
+    {
+        NormalBuilding,
+        SelectedBuilding,
+        GhostBuilding
+    }
+}

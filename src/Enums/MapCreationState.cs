@@ -1,0 +1,8 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum MapCreationState
+    {
+        Disabled,
+        Enabled
+    }
+}

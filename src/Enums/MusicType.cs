@@ -1,0 +1,8 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum MusicType
+    {
+        BuildLevelUp,
+        BuildLevelDown
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum PlaceableBuildSlot
+    {
+        BASE,
+        EDGE,
+        MIDDLE,
+        NONE
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum PlaceableDIR
+    {
+        Down,
+        Left,
+        Up,
+        Right
+    }
+}

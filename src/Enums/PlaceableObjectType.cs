@@ -1,0 +1,7 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum PlaceableObjectType
+    {
+        Building
+    }
+}

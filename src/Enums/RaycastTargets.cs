@@ -1,0 +1,8 @@
+namespace RenviRia.IXVALIN.Enums
+{
+    public enum RaycastTargets
+    {
+        GridTile,
+        PlaceableObjectBase
+    }
+}
