@@ -138,8 +138,6 @@ namespace UnityEngine
                 StandIn.Refresh(gameObject);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 
     /// <summary>Gets Awake, OnEnable, Start, Update and OnDisable from the player loop in StandIn.</summary>

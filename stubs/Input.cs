@@ -120,7 +120,6 @@ namespace UnityEngine.InputSystem
 
         public struct CallbackContext
         {
-            public InputAction action { get; internal set; }
             public IInputInteraction interaction { get; internal set; }
         }
 
@@ -131,7 +130,6 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, string binding = null, string interactions = null)
         {
-            this.name = name;
             _binding = binding;
             _interaction = interactions switch
             {
@@ -141,7 +139,6 @@ namespace UnityEngine.InputSystem
             };
         }
 
-        public string name { get; }
         public bool enabled { get; private set; }
 
         public event Action<CallbackContext> performed;
@@ -195,7 +192,7 @@ namespace UnityEngine.InputSystem
         {
             if (callbacks == null) return;
             foreach (Action<CallbackContext> callback in callbacks.GetInvocationList())
-                StandIn.Guard(() => callback(new CallbackContext { action = this, interaction = _interaction }));
+                StandIn.Guard(() => callback(new CallbackContext { interaction = _interaction }));
         }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> _calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => _calls.Add(call);
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
 
         public void Invoke()
         {
@@ -51,10 +50,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
-    {
-        public GameObject pointerEnter;
-    }
+    public class PointerEventData { }
 
     public interface IPointerEnterHandler
     {
@@ -93,7 +89,7 @@ namespace UnityEngine.EventSystems
             if (over != _entered)
             {
                 List<GameObject> oldChain = Chain(_entered), newChain = Chain(over);
-                var data = new PointerEventData { pointerEnter = over };
+                var data = new PointerEventData();
                 foreach (GameObject g in oldChain.Except(newChain))
                     foreach (IPointerExitHandler handler in g.components.OfType<IPointerExitHandler>()) handler.OnPointerExit(data);
                 foreach (GameObject g in newChain.Except(oldChain))
