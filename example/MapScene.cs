@@ -38,7 +38,7 @@ namespace Example
         public CinemachineVirtualCamera OrbitCamera;
         public PressKeyEvent PressKey;
 
-        public static T Art<T>(string name) where T : Object, new() => new T { name = name };
+        private static T Art<T>(string name) where T : Object, new() => new T { name = name };
 
         private GameObject Root(string name)
         {

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static void Destroy(Object obj)
         {
@@ -156,11 +155,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _parent;
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];

@@ -17,7 +17,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
 
         public Transform transform => collider.transform;
@@ -92,7 +91,7 @@ namespace UnityEngine
                 if (distance is float d && d <= best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = collider };
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, collider = collider };
                 }
             }
             return hitInfo.collider != null;

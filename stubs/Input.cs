@@ -10,22 +10,14 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Space, Return, Escape, Tab, LeftControl, Mouse0, Mouse1, Mouse2,
+        None, Space,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
     /// <summary>The legacy Input class, reading the same keyboard and mouse.</summary>
     public static class Input
     {
-        private static ButtonControl Control(KeyCode key) => key switch
-        {
-            KeyCode.Mouse0 => Mouse.current.leftButton,
-            KeyCode.Mouse1 => Mouse.current.rightButton,
-            KeyCode.Mouse2 => Mouse.current.middleButton,
-            KeyCode.Return => Keyboard.current["enter"],
-            KeyCode.LeftControl => Keyboard.current["leftCtrl"],
-            _ => Keyboard.current[key.ToString().ToLowerInvariant()]
-        };
+        private static ButtonControl Control(KeyCode key) => Keyboard.current[key.ToString().ToLowerInvariant()];
 
         public static bool GetKey(KeyCode key) => Control(key).isPressed;
         public static bool GetKeyDown(KeyCode key) => Control(key).wasPressedThisFrame;
