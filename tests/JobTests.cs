@@ -104,6 +104,10 @@ namespace Tests
             Run("move 30 30");
             Assert.True(ghost.activeSelf);
             Assert.Equal("Floor normal", Pieces.Single().GetComponent<MeshRenderer>().material.name);
+
+            Assert.DoesNotContain("error:", Run("click 3", "move 38 30", "tap left"));
+            var grid = Grid.ReturnGrid();
+            Assert.All(new[] { 7, 8, 9 }, z => Assert.True(grid.GetGridObject(9, z).BuildingLibrary.ContainsKey(PlaceableBuildLayer.Layer1)));
         }
 
         [Fact]
@@ -137,7 +141,7 @@ namespace Tests
             Assert.Equal(PlaceableBuildLayer.Layer2, Layer);
             Assert.Equal(Corner(2, 2) + PlaceableBuildLayerHelper.ReturnBuildOffset(PlaceableBuildLayer.Layer2), Ghost.ghostGameObject.transform.position);
 
-            Run("tap f");
+            Assert.Contains("sound: level down", Run("tap f"));
             Assert.DoesNotContain("sound:", Run("tap f"));
             Assert.Equal(PlaceableBuildLayer.Layer1, Layer);
 
@@ -188,6 +192,12 @@ namespace Tests
             Run("click 0");
             Assert.Contains("sound: level down", Run("tap right"));
             Assert.Empty(Pieces);
+            Assert.DoesNotContain("sound:", Run("tap right"));
+
+            Run("click 3", "tap left", "move 6 6");
+            Assert.Equal("House selected", Pieces.Single().GetComponent<MeshRenderer>().material.name);
+            Run("tap right");
+            Assert.Empty(Pieces);
         }
 
         [Fact]
@@ -232,9 +242,11 @@ namespace Tests
             Assert.Equal(0.5f, Scene.Audio.played.Last().delay);
             Assert.True(Scene.Audio.isPlaying);
 
+            Run("click 0", "move 10 10", "tap left", "wait 1");
             player.MusicLibraryDictionary.Remove(MusicType.BuildLevelDown);
             int played = Scene.Audio.played.Count;
-            Run("click 0", "move 10 10", "tap right");
+            Run("tap right");
+            Assert.Empty(Pieces);
             Assert.Equal(played, Scene.Audio.played.Count);
         }
 
@@ -289,8 +301,8 @@ namespace Tests
             Run("hold h");
             Assert.All(Scene.ShiftActions.Where(a => a.StartsWith("Hold")), a => Assert.Equal("HoldKeyEvent hold", a));
             Scene.ShiftActions.Clear();
-            Run("release h");
-            Assert.All(Scene.ShiftActions.Where(a => a.StartsWith("Hold")), a => Assert.Equal("HoldKeyEvent release", a));
+            Run("release h", "wait 1");
+            Assert.Equal(new[] { "HoldKeyEvent release" }, Scene.ShiftActions.Where(a => a.StartsWith("Hold")));
 
             Scene.ShiftActions.Clear();
             Run("click 0");

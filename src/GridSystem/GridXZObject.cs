@@ -136,8 +136,6 @@ namespace RenviRia.IXVALIN.GridSystem
         public bool DestroyPlaceable(MapPlaceable mapPlaceable, PlaceableDIR placeableDir, PlaceableBuildLayer placeableBuildLayer,
                                      PlaceableBuildSlot placeableBuildSlot)
         {
-            // A missing layer gives an empty holder that is not stored, so DestroyData acts on a
-            // throwaway object.
             GridHolder gridHolder = BuildingLibrary.ContainsKey(placeableBuildLayer) ? BuildingLibrary[placeableBuildLayer]
                                                                                      : new GridHolder();
 
@@ -206,9 +204,8 @@ namespace RenviRia.IXVALIN.GridSystem
 
             foreach (Vector2Int position in overlapPositions)
             {
-                // Footprint cells off the grid give null here, which the next line would
-                // dereference.
                 GridXZObject gridXZObject = _gridXZ.GetGridObject(position.x, position.y);
+                if(gridXZObject == null) continue;
                 if(gridXZObject.BuildingLibrary.ContainsKey(placeableBuildLayer) == false) continue;
                 switch (placeableBuildSlot)
                 {
@@ -246,6 +243,7 @@ namespace RenviRia.IXVALIN.GridSystem
             foreach (Vector2Int position in overlapPositions)
             {
                 GridXZObject gridXZObject = _gridXZ.GetGridObject(position.x, position.y);
+                if(gridXZObject == null) continue;
                 // Cells that already have a holder on this layer keep it, so two objects may hold
                 // different holders across a footprint.
                 if(gridXZObject.BuildingLibrary.ContainsKey(placeableBuildLayer) == false)

@@ -110,7 +110,7 @@ namespace RenviRia.IXVALIN.MapCreator
             }
 
             // The slot comes from the found prefab, since any of the three slots may hold it.
-            return gridXZObject.DestroyPlaceable(placeablePrefab.MapPlaceable(), placeableDir, placeableBuildLayer,
+            return placeablePrefab.GridXZObject().DestroyPlaceable(placeablePrefab.MapPlaceable(), placeableDir, placeableBuildLayer,
                 placeablePrefab.PlaceableBuildSlot());
         }
     }

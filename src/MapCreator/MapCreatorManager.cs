@@ -161,10 +161,9 @@ namespace RenviRia.IXVALIN.MapCreator
         {
             if (_ghostObjectManager.ghostMapPlaceable == null) return;
 
-            _buildObjectManager.DestroyPlaceableObject(currentPlaceableBuildLayer,
-                                                                          _gridCreationManager);
+            if (_buildObjectManager.DestroyPlaceableObject(currentPlaceableBuildLayer,
+                                                                          _gridCreationManager) == false) return;
 
-            // The removal sound plays even when nothing was removed at the tile.
             CustomSoundPlayer.INSTANCE.PlayClip(MusicType.BuildLevelDown);
         }
 
@@ -283,8 +282,7 @@ namespace RenviRia.IXVALIN.MapCreator
                                 : PlaceableBuildLayer.Layer1;
             if(newPlaceableBuildLayer != currentPlaceableBuildLayer)
             {
-                // Going down plays the same BuildLevelUp clip as going up.
-                CustomSoundPlayer.INSTANCE.PlayClip(MusicType.BuildLevelUp);
+                CustomSoundPlayer.INSTANCE.PlayClip(MusicType.BuildLevelDown);
             }
             SetBuildLayer(newPlaceableBuildLayer);
         }

@@ -16,8 +16,8 @@ namespace Michsky.UI.Shift
         bool isHolding = false;
 
         /// <summary>
-        /// holdAction fires every frame the key is down. Because isOn is recomputed each frame,
-        /// releaseAction fires on every frame the key is up, not only once on release.
+        /// holdAction fires every frame the key is down; releaseAction fires once, on the frame
+        /// the key comes up after it was held.
         /// </summary>
         void Update()
         {
@@ -29,8 +29,8 @@ namespace Michsky.UI.Shift
 
             else
             {
+                isOn = isHolding;
                 isHolding = false;
-                isOn = true;
             }
 
             if (isOn == true && !isHolding)
