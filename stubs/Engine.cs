@@ -115,12 +115,10 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class Renderer : Component
+    public class MeshRenderer : Component
     {
         public Material material;
     }
-
-    public class MeshRenderer : Renderer { }
 
     /// <summary>Plays nothing: it records each clip it is told to play, from where and after what delay.</summary>
     public class AudioSource : Behaviour
