@@ -181,6 +181,10 @@ namespace Tests
             Assert.DoesNotContain("sound:", Run("tap left"));
             Run("move 30 30", "click 3");
             Assert.Equal(3, Pieces.Length);
+
+            // A base on a later footprint cell refuses the house, whatever the first cell holds.
+            Run("click 2", "move 18 18", "tap left", "click 0", "move 22 22", "tap left", "click 3", "move 18 18", "tap left");
+            Assert.DoesNotContain(Scene.House, Pieces.Select(p => p.MapPlaceable()));
         }
 
         [Fact]

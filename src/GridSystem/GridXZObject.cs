@@ -210,6 +210,7 @@ namespace RenviRia.IXVALIN.GridSystem
                 switch (placeableBuildSlot)
                 {
                     case PlaceableBuildSlot.BASE:
+                        if(gridXZObject.BuildingLibrary[placeableBuildLayer].BasePrefab == null) break;
                         return gridXZObject.BuildingLibrary[placeableBuildLayer].BasePrefab;
 
                     case PlaceableBuildSlot.EDGE:
@@ -222,6 +223,7 @@ namespace RenviRia.IXVALIN.GridSystem
                         return gridXZObject.BuildingLibrary[placeableBuildLayer].EdgeWalls[placeableDir].EdgeWallPrefab;
 
                     case PlaceableBuildSlot.MIDDLE:
+                        if(gridXZObject.BuildingLibrary[placeableBuildLayer].MiddlePrefab == null) break;
                         return gridXZObject.BuildingLibrary[placeableBuildLayer].MiddlePrefab;
                 }
             }

@@ -45,13 +45,18 @@ namespace RenviRia.IXVALIN.MapCreator
         }
 
         /// <summary>
-        /// Does nothing until a placeable is picked; spawns the ghost on first use, then moves it
-        /// and sets its look.
+        /// Until a placeable is picked, only drops the last highlight; spawns the ghost on first
+        /// use, then moves it and sets its look.
         /// </summary>
         public void UpdateGhostBuildingVisual(PlaceableBuildLayer placeableBuildLayer, GridCreationManager gridCreationManager)
         {
             if (ghostMapPlaceable == null)
             {
+                if (_lastPlaceablePrefab != null)
+                {
+                    _lastPlaceablePrefab.SetCurrentPlaceableBuildState(CurrentPlaceableBuildState.NormalBuilding);
+                    _lastPlaceablePrefab = null;
+                }
                 return;
             }
             
